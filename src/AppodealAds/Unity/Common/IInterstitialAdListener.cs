@@ -1,0 +1,11 @@
+namespace AppodealAds.Unity.Common
+{
+    public interface IInterstitialAdListener
+    {
+        void onInterstitialLoaded(bool isPrecache);
+        void onInterstitialFailedToLoad();
+        void onInterstitialShown();
+        void onInterstitialClosed();
+        void onInterstitialClicked();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SwitchGameObject : ISwith
+{
+    public override void ToggleSwitch(bool isOn)
+    {
+        gameObject.SetActive(isOn);
+    }
+}
