@@ -54,7 +54,7 @@ public class CameraController : Singleton<CameraController> {
             return;
         }
 
-        if(PlayerProfiler.ControlSetting == PlayerProfiler.EControlSetting.Usual) {
+        if(PlayerProfiler.ControlSetting == AcelSupport.FullAcel) {
             Quaternion cameraRotation = Quaternion.AngleAxis(Singleton<InputController>.Instance.AngleValue + offsetAngle, Vector3.forward);
             transform.localRotation = cameraRotation;
         } else {

@@ -1,4 +1,3 @@
-using B;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,96 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+
+/// <summary>
+/// Static front for the store's game services: InitSDK picks the Impl for the store and signs in;
+/// every other call goes to that Impl, and does nothing before InitSDK.
+/// </summary>
+public static class SDK
+{
+    private static Impl impl;
+
+    public static void InitSDK(SdkTypes type, Action<bool> callBack)
+    {
+        if (type == SdkTypes.Amazon)
+        {
+            impl = new AmazonImpl();
+        }
+        else
+        {
+            impl = new GooglePlayGamesImpl();
+        }
+        impl.InitSDK(callBack);
+    }
+
+    public static void ShowAchievements()
+    {
+        if (impl != null) impl.ShowAchievements();
+    }
+
+    public static void ShowLeaderBoard()
+    {
+        if (impl != null) impl.ShowLeaderBoard();
+    }
+
+    public static void UnlockAchievement(string achivKey)
+    {
+        if (impl != null) impl.UnlockAchievement(achivKey);
+    }
+
+    public static void ReportScore(long score)
+    {
+        if (impl != null) impl.ReportScore(score);
+    }
+
+    public static void RemoveAds()
+    {
+        if (impl != null) impl.RemoveAds();
+    }
+
+    public static void SaveData()
+    {
+        if (impl != null) impl.SaveData();
+    }
+
+    public static void LoadData()
+    {
+        if (impl != null) impl.LoadData();
+    }
+
+    /// <summary>
+    /// PlayerProfiler.Save serialized as save.dat is, for the cloud copy.
+    /// </summary>
+    public static byte[] SaveToBytes()
+    {
+        BinaryFormatter bf = new BinaryFormatter();
+        using (MemoryStream stream = new MemoryStream())
+        {
+            bf.Serialize(stream, PlayerProfiler.Save);
+            return stream.ToArray();
+        }
+    }
+
+    /// <summary>
+    /// The save held in a cloud copy, or null when there is none or it can't be read.
+    /// </summary>
+    public static PlayerProfiler.SaveClass SaveFromBytes(byte[] data)
+    {
+        if (data == null || data.Length == 0)
+        {
+            return null;
+        }
+        try
+        {
+            BinaryFormatter bf = new BinaryFormatter();
+            using (MemoryStream stream = new MemoryStream(data))
+            {
+                return (PlayerProfiler.SaveClass)bf.Deserialize(stream);
+            }
+        }
+        catch (Exception)
+        {
+            return null;
+        }
+    }
+}

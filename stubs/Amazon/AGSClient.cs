@@ -1,0 +1,29 @@
+// Stand-in for Amazon GameCircle's AGSClient (the service connection); see README. Init always
+// succeeds: on a later frame it prints "[amazon] signed in" and raises ServiceReadyEvent.
+using System;
+using StandIns;
+
+public static class AGSClient
+{
+    private static bool ready;
+
+    public static event Action ServiceReadyEvent;
+
+    public static void Init()
+    {
+        Later.Call(() =>
+        {
+            ready = true;
+            Console.WriteLine("[amazon] signed in");
+            if (ServiceReadyEvent != null)
+            {
+                ServiceReadyEvent();
+            }
+        });
+    }
+
+    public static bool IsServiceReady()
+    {
+        return ready;
+    }
+}
