@@ -4,11 +4,17 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 /// <summary>
 /// Static front for the store's game services: InitSDK picks the Impl for the store and signs in;
-/// every other call goes to that Impl, and does nothing before InitSDK.
+/// every other call goes to that Impl (Google's, the default store, when a scene is played without
+/// the loading scene).
 /// </summary>
 public static class SDK
 {
     private static Impl impl;
+
+    private static Impl Current
+    {
+        get { return impl ?? (impl = new GooglePlayGamesImpl()); }
+    }
 
     public static void InitSDK(SdkTypes type, Action<bool> callBack)
     {
@@ -25,37 +31,37 @@ public static class SDK
 
     public static void ShowAchievements()
     {
-        if (impl != null) impl.ShowAchievements();
+        Current.ShowAchievements();
     }
 
     public static void ShowLeaderBoard()
     {
-        if (impl != null) impl.ShowLeaderBoard();
+        Current.ShowLeaderBoard();
     }
 
     public static void UnlockAchievement(string achivKey)
     {
-        if (impl != null) impl.UnlockAchievement(achivKey);
+        Current.UnlockAchievement(achivKey);
     }
 
     public static void ReportScore(long score)
     {
-        if (impl != null) impl.ReportScore(score);
+        Current.ReportScore(score);
     }
 
     public static void RemoveAds()
     {
-        if (impl != null) impl.RemoveAds();
+        Current.RemoveAds();
     }
 
     public static void SaveData()
     {
-        if (impl != null) impl.SaveData();
+        Current.SaveData();
     }
 
     public static void LoadData()
     {
-        if (impl != null) impl.LoadData();
+        Current.LoadData();
     }
 
     /// <summary>

@@ -506,7 +506,7 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             foreach (var pair in map.ToList())
             {
-                if (pair.Key is Component)
+                if (pair.Key is Component && !(pair.Key is Transform))
                 {
                     CopyFields(pair.Key, pair.Value, map);
                 }
