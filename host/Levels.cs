@@ -272,7 +272,10 @@ public static partial class Scenes
         for (int i = 0; i < 3; i++)
         {
             stars[i] = Img("Star", end, 350 + i * 150, 580, 120, 120);
-            Add<Animator>(stars[i].gameObject).enabled = false;
+            // The star's clip calls PlayStarSound when it plays; an unearned star's (IsEnabled off) doesn't play.
+            var animator = Set(Add<Animator>(stars[i].gameObject), "clip", new AnimationClip { name = "Star", events = new[] { "PlayStarSound" } }, "playWhen", "IsEnabled");
+            animator.SetBool("IsEnabled", true);
+            animator.enabled = false;
             Add<PlaySound>(stars[i].gameObject);
         }
         Lc("ScoreLabel", end, 400, 460, 300, 80, "score");

@@ -76,7 +76,9 @@ public static partial class Scenes
     static LevelsUI LevelsWindow(Transform canvas, Window menu)
     {
         RectTransform rect = Ui("LevelsWindow", canvas, 960, 540, 1920, 1080);
-        var levels = Window(Add<LevelsUI>(rect.gameObject), menu, 1080f);
+        // Kept active while hidden, as ButtonsInMainMenu activates it for its Init: Show starts the camera
+        // slide on the window itself.
+        var levels = Set(Window(Add<LevelsUI>(rect.gameObject), menu, 1080f), "SetActiveEnable", false);
         Image area = Img("LevelsDragArea", rect, 960, 540, 1920, 1080);
         Set(Add<CanvasLevelsContainer>(area.gameObject), "LevelsUI", levels, "ScrollMultiplier", 0.01f, "ScrollDamp", 1f);
         RectTransform container = Ui("LevelsContainer", area.transform, 960, 540, 1920, 600);

@@ -48,6 +48,7 @@ public class LoadingScene : MonoBehaviour
 
     public void ToMainMenu()
     {
+        PlayerProfiler.Init();
         SceneController.ToMainMenuScene();
     }
 }

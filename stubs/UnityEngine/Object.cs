@@ -415,8 +415,13 @@ namespace UnityEngine
                     return;
                 }
                 enabledValue = value;
-                Engine.EnabledChanged(this);
+                EnabledChanged();
             }
+        }
+
+        internal virtual void EnabledChanged()
+        {
+            Engine.EnabledChanged(this);
         }
 
         public bool isActiveAndEnabled
