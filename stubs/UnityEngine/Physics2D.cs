@@ -7,24 +7,9 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D
-    {
-        Force = 0,
-        Impulse = 1
-    }
-
     public enum RigidbodyInterpolation2D
     {
-        None = 0,
-        Interpolate = 1,
-        Extrapolate = 2
-    }
-
-    public enum RigidbodyType2D
-    {
-        Dynamic = 0,
-        Kinematic = 1,
-        Static = 2
+        Interpolate = 1
     }
 
     /// <summary>
@@ -55,9 +40,7 @@ namespace UnityEngine
 
         public static implicit operator LayerMask(int intVal)
         {
-            LayerMask mask = new LayerMask();
-            mask.value = intVal;
-            return mask;
+            return new LayerMask { value = intVal };
         }
 
         /// <summary>
@@ -111,36 +94,10 @@ namespace UnityEngine
         internal bool movedThisStep;
 
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public float gravityScale { get; set; } = 1f;
         public float mass { get; set; } = 1f;
-        public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Dynamic;
-        public bool simulated { get; set; } = true;
+        public bool isKinematic { get; set; }
         public RigidbodyInterpolation2D interpolation { get; set; }
-
-        public bool isKinematic
-        {
-            get
-            {
-                return bodyType == RigidbodyType2D.Kinematic;
-            }
-            set
-            {
-                bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
-            }
-        }
-
-        public Vector2 position
-        {
-            get
-            {
-                return transform.position;
-            }
-            set
-            {
-                transform.position = new Vector3(value.x, value.y, transform.position.z);
-            }
-        }
 
         /// <summary>
         /// The body's angle in degrees about z, read from and written to its transform.
@@ -158,32 +115,21 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Force: velocity += force / mass * step on the next physics step. Impulse: at once.
+        /// velocity += force / mass * step on the next physics step.
         /// </summary>
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        public void AddForce(Vector2 force)
         {
-            if (mode == ForceMode2D.Impulse)
-                velocity += force / mass;
-            else
-                pendingForce += force;
-        }
-
-        internal bool IsDynamic
-        {
-            get
-            {
-                return simulated && bodyType == RigidbodyType2D.Dynamic;
-            }
+            pendingForce += force;
         }
 
         /// <summary>
-        /// A dynamic body that is free to move (not held by a joint).
+        /// A dynamic (not kinematic) body that is free to move (not held by a joint).
         /// </summary>
         internal bool Moves
         {
             get
             {
-                return IsDynamic && !HeldByJoint;
+                return !isKinematic && !HeldByJoint;
             }
         }
 
@@ -207,7 +153,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
 
         /// <summary>
         /// The nearest Rigidbody2D on this object or one of its parents.
@@ -234,14 +179,7 @@ namespace UnityEngine
         /// </summary>
         public bool IsTouching(ContactFilter2D contactFilter)
         {
-            return Physics2D.Touching(this, contactFilter, null, null) > 0;
-        }
-
-        public bool IsTouching(Collider2D collider)
-        {
-            if (collider == null || !InPhysics || !collider.InPhysics || ReferenceEquals(collider, this))
-                return false;
-            return Physics2D.Gap(this, collider) <= Physics2D.ContactDistance;
+            return Physics2D.Touching(this, null) > 0;
         }
 
         /// <summary>
@@ -252,15 +190,7 @@ namespace UnityEngine
         {
             if (results == null)
                 return 0;
-            return Physics2D.Touching(this, contactFilter, results, null);
-        }
-
-        public int OverlapCollider(ContactFilter2D contactFilter, List<Collider2D> results)
-        {
-            if (results == null)
-                return 0;
-            results.Clear();
-            return Physics2D.Touching(this, contactFilter, null, results);
+            return Physics2D.Touching(this, results);
         }
 
         /// <summary>
@@ -274,23 +204,20 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Alive, enabled, on an active object and not on a body that is left out of physics.
+        /// Alive, enabled and on an active object.
         /// </summary>
         internal bool InPhysics
         {
             get
             {
-                if (this == null || !enabled || !gameObject.activeInHierarchy)
-                    return false;
-                Rigidbody2D body = attachedRigidbody;
-                return body == null || body.simulated;
+                return this != null && enabled && gameObject.activeInHierarchy;
             }
         }
     }
 
     /// <summary>
-    /// An axis-aligned box of size times the transform's lossy scale around the offset point;
-    /// rotation is ignored.
+    /// An axis-aligned box of size times the transform's lossy scale around the transform's
+    /// position; rotation is ignored.
     /// </summary>
     public class BoxCollider2D : Collider2D
     {
@@ -298,7 +225,7 @@ namespace UnityEngine
 
         internal override bool GetBox(out Vector2 min, out Vector2 max)
         {
-            Vector3 center = transform.TransformPoint(new Vector3(offset.x, offset.y, 0f));
+            Vector3 center = transform.TransformPoint(Vector3.zero);
             Vector3 scale = transform.lossyScale;
             float halfX = Mathf.Abs(size.x * scale.x) / 2f;
             float halfY = Mathf.Abs(size.y * scale.y) / 2f;
@@ -341,90 +268,22 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Only the default filter is used: it leaves triggers out and takes every layer.
+    /// </summary>
     public struct ContactFilter2D
     {
-        public bool useTriggers;
-        public bool useLayerMask;
-        public LayerMask layerMask;
-
-        public bool isFiltering
-        {
-            get
-            {
-                return !useTriggers || useLayerMask;
-            }
-        }
-
-        public ContactFilter2D NoFilter()
-        {
-            useTriggers = true;
-            useLayerMask = false;
-            layerMask = Physics2D.AllLayers;
-            return this;
-        }
-
-        public void SetLayerMask(LayerMask layerMask)
-        {
-            this.layerMask = layerMask;
-            useLayerMask = true;
-        }
-
-        public void ClearLayerMask()
-        {
-            useLayerMask = false;
-        }
-
-        /// <summary>
-        /// True when the filter leaves this collider out for being a trigger.
-        /// </summary>
-        public bool IsFilteringTrigger(Collider2D collider)
-        {
-            return !useTriggers && collider.isTrigger;
-        }
-
-        /// <summary>
-        /// True when the filter leaves this object out for its layer.
-        /// </summary>
-        public bool IsFilteringLayerMask(GameObject obj)
-        {
-            return useLayerMask && (layerMask.value & (1 << obj.layer)) == 0;
-        }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
-        public float distance { get; internal set; }
-        public float fraction { get; internal set; }
-
-        public Transform transform
-        {
-            get
-            {
-                return collider != null ? collider.transform : null;
-            }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get
-            {
-                return collider != null ? collider.attachedRigidbody : null;
-            }
-        }
-
-        public static implicit operator bool(RaycastHit2D hit)
-        {
-            return hit.collider != null;
-        }
     }
 
     public struct JointMotor2D
     {
         public float motorSpeed { get; set; }
-        public float maxMotorTorque { get; set; }
     }
 
     /// <summary>
@@ -432,8 +291,6 @@ namespace UnityEngine
     /// </summary>
     public class Joint2D : Behaviour
     {
-        public Rigidbody2D connectedBody { get; set; }
-        public bool enableCollision { get; set; }
     }
 
     public class HingeJoint2D : Joint2D
@@ -445,14 +302,12 @@ namespace UnityEngine
     public class SliderJoint2D : Joint2D
     {
         public bool useMotor { get; set; }
-        public JointMotor2D motor { get; set; }
     }
 
     public static class Physics2D
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         // Two colliders touch while they overlap or lie within this distance.
         internal const float ContactDistance = 0.01f;
@@ -515,32 +370,15 @@ namespace UnityEngine
             {
                 if ((layerMask & (1 << collider.gameObject.layer)) == 0)
                     continue;
-                Vector2 min, max;
-                if (!collider.GetBox(out min, out max))
+                if (!collider.GetBox(out Vector2 min, out Vector2 max) || !RayBox(origin, dir, min, max, out float enter))
                     continue;
-                float enter, exit;
-                Vector2 normal;
-                if (!RayBox(origin, dir, min, max, out enter, out exit, out normal))
-                    continue;
-                float hitDistance;
-                if (enter <= 0f)
-                {
-                    // Starts inside (or on the edge of) the box.
-                    hitDistance = 0f;
-                    normal = new Vector2(0f - dir.x, 0f - dir.y);
-                }
-                else
-                {
-                    hitDistance = enter;
-                }
+                // A ray that starts inside (or on the edge of) the box hits it at the start.
+                float hitDistance = Mathf.Max(enter, 0f);
                 if (hitDistance > distance || hitDistance >= bestDistance)
                     continue;
                 bestDistance = hitDistance;
                 best.collider = collider;
                 best.point = origin + dir * hitDistance;
-                best.normal = normal;
-                best.distance = hitDistance;
-                best.fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : hitDistance / distance;
             }
             return best;
         }
@@ -564,10 +402,8 @@ namespace UnityEngine
                 body.pendingForce = Vector2.zero;
                 body.movedThisStep = false;
                 body.stepVelocity = body.velocity;
-                if (!body.simulated || body.bodyType == RigidbodyType2D.Static)
-                    continue;
 
-                if (body.bodyType == RigidbodyType2D.Kinematic)
+                if (body.isKinematic)
                 {
                     // Kinematic bodies follow their velocity and nothing else.
                     if (body.velocity != Vector2.zero)
@@ -661,8 +497,7 @@ namespace UnityEngine
                 {
                     foreach (Collider2D other in obstacles)
                     {
-                        Vector2 aMin, aMax, bMin, bMax;
-                        if (!mine.GetBox(out aMin, out aMax) || !other.GetBox(out bMin, out bMax))
+                        if (!mine.GetBox(out Vector2 aMin, out Vector2 aMax) || !other.GetBox(out Vector2 bMin, out Vector2 bMax))
                             continue;
                         float overlapX = Mathf.Min(aMax.x - bMin.x, bMax.x - aMin.x);
                         float overlapY = Mathf.Min(aMax.y - bMin.y, bMax.y - aMin.y);
@@ -698,8 +533,7 @@ namespace UnityEngine
                 {
                     Rigidbody2D first = owners[i];
                     Rigidbody2D second = owners[j];
-                    if (ReferenceEquals(first, null) && ReferenceEquals(second, null))
-                        continue;
+                    // Not two colliders of one body, nor two with no body.
                     if (ReferenceEquals(first, second))
                         continue;
                     float gap = Gap(colliders[i], colliders[j]);
@@ -719,41 +553,13 @@ namespace UnityEngine
             HashSet<Pair> nowContactSet = new HashSet<Pair>(nowContacts, PairComparer.Instance);
             HashSet<Pair> oldContactSet = new HashSet<Pair>(contacts, PairComparer.Instance);
             HashSet<Pair> oldTriggerSet = new HashSet<Pair>(triggers, PairComparer.Instance);
-            List<Pair> exits = new List<Pair>();
-            List<Pair> enters = new List<Pair>();
-            List<Pair> triggerEnters = new List<Pair>();
-            foreach (Pair pair in contacts)
-            {
-                if (!nowContactSet.Contains(pair))
-                    exits.Add(pair);
-            }
-            foreach (Pair pair in nowContacts)
-            {
-                if (!oldContactSet.Contains(pair))
-                    enters.Add(pair);
-            }
-            foreach (Pair pair in nowTriggers)
-            {
-                if (!oldTriggerSet.Contains(pair))
-                    triggerEnters.Add(pair);
-            }
-            contacts = nowContacts;
-            triggers = nowTriggers;
-
             // Every collision is made before any message, so scripts that move things cannot change
             // what the others see.
-            List<Collision2D> exitMessages = new List<Collision2D>();
-            foreach (Pair pair in exits)
-            {
-                exitMessages.Add(MakeCollision(pair.a, pair.bodyA, pair.b, pair.bodyB));
-                exitMessages.Add(MakeCollision(pair.b, pair.bodyB, pair.a, pair.bodyA));
-            }
-            List<Collision2D> enterMessages = new List<Collision2D>();
-            foreach (Pair pair in enters)
-            {
-                enterMessages.Add(MakeCollision(pair.a, pair.bodyA, pair.b, pair.bodyB));
-                enterMessages.Add(MakeCollision(pair.b, pair.bodyB, pair.a, pair.bodyA));
-            }
+            List<Collision2D> exitMessages = Collisions(contacts.FindAll(pair => !nowContactSet.Contains(pair)));
+            List<Collision2D> enterMessages = Collisions(nowContacts.FindAll(pair => !oldContactSet.Contains(pair)));
+            List<Pair> triggerEnters = nowTriggers.FindAll(pair => !oldTriggerSet.Contains(pair));
+            contacts = nowContacts;
+            triggers = nowTriggers;
 
             foreach (Collision2D message in exitMessages)
             {
@@ -770,15 +576,30 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Each pair as seen from both sides.
+        /// </summary>
+        static List<Collision2D> Collisions(List<Pair> pairs)
+        {
+            List<Collision2D> collisions = new List<Collision2D>();
+            foreach (Pair pair in pairs)
+            {
+                collisions.Add(MakeCollision(pair.a, pair.bodyA, pair.b, pair.bodyB));
+                collisions.Add(MakeCollision(pair.b, pair.bodyB, pair.a, pair.bodyA));
+            }
+            return collisions;
+        }
+
         static Collision2D MakeCollision(Collider2D self, Rigidbody2D selfBody, Collider2D other, Rigidbody2D otherBody)
         {
-            Collision2D collision = new Collision2D();
-            collision.collider = other;
-            collision.otherCollider = self;
-            collision.rigidbody = otherBody;
-            collision.otherRigidbody = selfBody;
-            collision.relativeVelocity = VelocityOf(otherBody) - VelocityOf(selfBody);
-            return collision;
+            return new Collision2D
+            {
+                collider = other,
+                otherCollider = self,
+                rigidbody = otherBody,
+                otherRigidbody = selfBody,
+                relativeVelocity = VelocityOf(otherBody) - VelocityOf(selfBody)
+            };
         }
 
         static Vector2 VelocityOf(Rigidbody2D body)
@@ -803,12 +624,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The colliders the filter lets through that touch self (not self, nor those of its own
-        /// body); written to array or list when given; returns the count (capped by the array).
+        /// The solid colliders that touch self (not self, nor those of its own body) when self is
+        /// solid, as the default ContactFilter2D has it; written to array when given; returns the
+        /// count (capped by the array).
         /// </summary>
-        internal static int Touching(Collider2D self, ContactFilter2D filter, Collider2D[] array, List<Collider2D> list)
+        internal static int Touching(Collider2D self, Collider2D[] array)
         {
-            if (!self.InPhysics || filter.IsFilteringTrigger(self))
+            if (!self.InPhysics || self.isTrigger)
                 return 0;
             Rigidbody2D selfBody = self.attachedRigidbody;
             int count = 0;
@@ -818,7 +640,7 @@ namespace UnityEngine
                     continue;
                 if (selfBody != null && ReferenceEquals(other.attachedRigidbody, selfBody))
                     continue;
-                if (filter.IsFilteringTrigger(other) || filter.IsFilteringLayerMask(other.gameObject))
+                if (other.isTrigger)
                     continue;
                 if (Gap(self, other) > ContactDistance)
                     continue;
@@ -828,8 +650,6 @@ namespace UnityEngine
                         break;
                     array[count] = other;
                 }
-                if (list != null)
-                    list.Add(other);
                 count++;
             }
             return count;
@@ -840,8 +660,7 @@ namespace UnityEngine
         /// </summary>
         internal static float Gap(Collider2D first, Collider2D second)
         {
-            Vector2 aMin, aMax, bMin, bMax;
-            if (!first.GetBox(out aMin, out aMax) || !second.GetBox(out bMin, out bMax))
+            if (!first.GetBox(out Vector2 aMin, out Vector2 aMax) || !second.GetBox(out Vector2 bMin, out Vector2 bMax))
                 return float.PositiveInfinity;
             float gap = bMin.x - aMax.x;
             gap = Mathf.Max(gap, aMin.x - bMax.x);
@@ -863,8 +682,7 @@ namespace UnityEngine
 
         static float SmallestHalf(Collider2D collider)
         {
-            Vector2 min, max;
-            if (!collider.GetBox(out min, out max))
+            if (!collider.GetBox(out Vector2 min, out Vector2 max))
                 return float.PositiveInfinity;
             return Mathf.Min(max.x - min.x, max.y - min.y) / 2f;
         }
@@ -876,14 +694,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Slab test of a ray (unit direction) against a box: the entry and exit distances and the
-        /// normal of the entry face.
+        /// Slab test of a ray (unit direction) against a box: whether it meets the box ahead, and the
+        /// entry distance.
         /// </summary>
-        static bool RayBox(Vector2 origin, Vector2 dir, Vector2 min, Vector2 max, out float enter, out float exit, out Vector2 normal)
+        static bool RayBox(Vector2 origin, Vector2 dir, Vector2 min, Vector2 max, out float enter)
         {
             enter = float.NegativeInfinity;
-            exit = float.PositiveInfinity;
-            normal = Vector2.zero;
+            float exit = float.PositiveInfinity;
             for (int axis = 0; axis < 2; axis++)
             {
                 float o = axis == 0 ? origin.x : origin.y;
@@ -898,19 +715,8 @@ namespace UnityEngine
                 }
                 float t1 = (lo - o) / d;
                 float t2 = (hi - o) / d;
-                if (t1 > t2)
-                {
-                    float swap = t1;
-                    t1 = t2;
-                    t2 = swap;
-                }
-                if (t1 > enter)
-                {
-                    enter = t1;
-                    float side = d > 0f ? -1f : 1f;
-                    normal = axis == 0 ? new Vector2(side, 0f) : new Vector2(0f, side);
-                }
-                exit = Mathf.Min(exit, t2);
+                enter = Mathf.Max(enter, Mathf.Min(t1, t2));
+                exit = Mathf.Min(exit, Mathf.Max(t1, t2));
             }
             return exit >= Mathf.Max(enter, 0f);
         }
