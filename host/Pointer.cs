@@ -37,17 +37,25 @@ public static class Pointer
         Send<IPointerDownHandler>(f.Press, f, Vector2.zero, (h, e) => h.OnPointerDown(e));
     }
 
-    public static void Drag(Vector2 p)
+    /// <summary>The last finger down, moved to p; null (and said) when no finger is down.</summary>
+    static Finger Move(Vector2 p, out Vector2 delta)
     {
+        delta = Vector2.zero;
         if (Fingers.Count == 0)
         {
             Console.WriteLine("no finger is down");
-            return;
+            return null;
         }
         Finger f = Fingers[Fingers.Count - 1];
-        Vector2 delta = p - f.Position;
+        delta = p - f.Position;
         f.Position = p;
-        if (f.Drag == null)
+        return f;
+    }
+
+    public static void Drag(Vector2 p)
+    {
+        Finger f = Move(p, out Vector2 delta);
+        if (f == null || f.Drag == null)
         {
             return;
         }
@@ -68,14 +76,11 @@ public static class Pointer
 
     public static void Up(Vector2 p)
     {
-        if (Fingers.Count == 0)
+        Finger f = Move(p, out Vector2 delta);
+        if (f == null)
         {
-            Console.WriteLine("no finger is down");
             return;
         }
-        Finger f = Fingers[Fingers.Count - 1];
-        Vector2 delta = p - f.Position;
-        f.Position = p;
         // The lifted finger still counts while its up is sent, as a touch that ends this frame.
         Send<IPointerUpHandler>(f.Press, f, delta, (h, e) => h.OnPointerUp(e));
         if (f.EligibleForClick && f.Press != null && Nearest(HitAt(p), IsClick) == f.Press)
