@@ -13,7 +13,7 @@ public class MenuJobTests
         Assert.Contains("[google] signed in", output);
         Assert.Contains("[google] cloud read", output);
         Assert.Contains("scene Main\n[Play]\n[Remove ads]\n[Settings]\n[Quit]\n0\n", Play.LastScreen(output));
-        Assert.Equal(1, Play.Save(data).levels.Find(l => l.index == 1).isUnlocked ? 1 : 0);
+        Assert.True(Play.Save(data).levels.Find(l => l.index == 1).isUnlocked);
 
         string debug = Play.Run(Play.NewData(), "wait 1\nshow\nclick Init SDK\nwait 1\nshow\nclick Init AD\nclick To main menu\nwait 2\nshow\n", "--debug", "--store", "amazon");
         Assert.Contains("scene Loading", debug);
@@ -75,7 +75,7 @@ public class MenuJobTests
         string data = Play.NewData();
         string output = Play.Run(data, "wait 2\nclick language\nwait 1.5\nshow\n");
         Assert.Contains("[プレイ]\n[広告を削除]\n[設定]\n[終了]", output);
-        string restarted = Play.Run(data, "wait 2\nshow\n" + "click language\nwait 1.1\n".Replace("\n", "\n") + "click language\nwait 1.1\nclick language\nwait 1.1\nshow\n");
+        string restarted = Play.Run(data, "wait 2\nshow\nclick language\nwait 1.1\nclick language\nwait 1.1\nclick language\nwait 1.1\nshow\n");
         Assert.Contains("[プレイ]", restarted);
         Assert.Contains("[Spielen]\n[Werbung entfernen]", Play.LastScreen(restarted));
         Assert.Contains("[Jouer]", Play.Run(Play.NewData(), "wait 2\nshow\n", "--lang", "French"));
