@@ -81,6 +81,7 @@ public static partial class Scenes
         // The other moving parts, beside the course.
         GameObject turning = Platform("TurningPlatform", world, -4, -3, 3, 0.4f, "Default", ColorEnum.GroundColor);
         Set(Add<SetRotation>(turning), "TimeLap", 2f, "StartAngle", -20f, "EndAngle", 20f, "Revers", true);
+        Add<SetParentOnCollision>(turning);
         GameObject pulse = Platform("PulsePlatform", world, 60, 2, 2, 0.4f, "Default", ColorEnum.GroundColor);
         Set(Add<UpdateTransform>(pulse), "targetVector3", new Vector3(60, 4, 0), "enableRevers", true, "updateSpeed", 1f);
         GameObject swing = Go("Swing", world, 64, 3);
@@ -161,7 +162,8 @@ public static partial class Scenes
         GameObject trajectory = Go("Trajectory", player.transform, x, y);
         var line = Add<LineRenderer>(trajectory);
         line.positionCount = 20;
-        Set(Add<LineTrajectory>(trajectory), "ModifyGravityLayer", Mask("ModifyGravity"), "PortalLayer", Mask("Portal"), "IgnoreLayer", Mask("Player"));
+        // The line's speed is the jump's: AddForce(aim * 200) over one 0.02 s step on mass 1 is 4 x power.
+        Set(Add<LineTrajectory>(trajectory), "speedMultiplier", 4f, "ModifyGravityLayer", Mask("ModifyGravity"), "PortalLayer", Mask("Portal"), "IgnoreLayer", Mask("Player"));
         trajectory.SetActive(false);
     }
 
@@ -230,8 +232,11 @@ public static partial class Scenes
         GameObject typePanel = null;
         if (tutorial)
         {
-            typePanel = Img("TypeControllForTutorial", canvas, 500, 540, 700, 300).gameObject;
-            Lc("Text", typePanel.transform, 500, 540, 650, 200, "control_type");
+            // Settings' control buttons, left of the menu's buttons; its toggles stay hidden.
+            typePanel = Ui("TypeControllForTutorial", canvas, 960, 540, 10, 10).gameObject;
+            Img("Panel", typePanel.transform, 470, 620, 940, 360);
+            Lc("Text", typePanel.transform, 470, 720, 900, 100, "control_type");
+            Controls(Add<Settings>(typePanel), 470, 580, false);
             typePanel.SetActive(false);
         }
         Set(menu, "SettingsWindow", settings, "MainWindow", menuWindow, "Ocenka", ocenka, "AdDisabledMessage", noAd.gameObject,

@@ -42,7 +42,6 @@ public static class Program
         Screen.height = 1080;
         Application.persistentDataPath = Path.GetFullPath(data);
         Application.systemLanguage = Enum.TryParse(lang, true, out SystemLanguage l) ? l : SystemLanguage.English;
-        Application.identifier = "com.jumpingblock.game";
         Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
         SystemInfo.supportsAccelerometer = accelerometer;
         AppodealAds.Unity.Api.Appodeal.StandInNoFill = noFill;

@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 /// <summary>The jobs played in the levels (../shared/jobs.md), each through the host from its start.</summary>
@@ -58,7 +59,7 @@ public class LevelJobTests
         Assert.DoesNotContain("Rate us!", screens[1]);
         Assert.Contains("Rate us!\n[Rate]\n[Close]\n[Don't show again]", screens[2]);
         Assert.DoesNotContain("Rate us!", screens[3]);
-        Assert.Contains("[url] market://details?id=com.jumpingblock.game", output);
+        Assert.Contains("[url] market://details?id=com.example.game", output);
         Assert.DoesNotContain("Rate us!", screens[4]);
         Assert.DoesNotContain("Rate us!", screens[5]);
 
@@ -119,18 +120,24 @@ public class LevelJobTests
     public void Level2Mechanics_HiddenPlatformPortalsSwitchMovingPlatformAndLaser()
     {
         string shows = "wait 0.5\nshow\nwait 0.5\nshow\n";
-        string output = Play.Run(Play.NewData(), "wait 3\n" + Play.Jump + "wait 3\n" + Play.Jump + "wait 8\nshow\nclick revive\nwait 2\n"
-            + Play.Jump + "wait 2\nshow\n", "--scene", "Level_2");
+        // Revive needs the ads that the loading scene starts, so Level_2 is reached from there.
+        string output = Play.Run(Play.NewData(), Play.ToLevel1 + Play.Level1 + "click next\nwait 4\n" + Play.Jump + "wait 3\n" + Play.Jump
+            + "wait 8\nshow\nclick revive\nwait 2\n" + Play.Jump + "wait 2\nshow\n");
         string[] screens = output.Split("scene Level_2");
         Assert.Contains("[sound] switch", screens[0]);
         Assert.Contains("[sound] dead", screens[0]);
         Assert.Contains("Game over", screens[1]);
-        Assert.Contains("player (20.", screens[2]);
+        Assert.Matches(@"player \(20\.\d+, 0\.70\)", screens[2]);
 
         string moving = Play.Run(Play.NewData(), "wait 3\n" + Play.Jump + "wait 3\n" + Play.Jump + "wait 1.5\n" + Play.Jump + "wait 2\n" + Play.Jump + "wait 1.5\n" + shows, "--scene", "Level_2");
         string[] carried = moving.Split("scene Level_2");
         Assert.Contains("player (40.", carried[1]);
         Assert.NotEqual(carried[1].Substring(carried[1].IndexOf("player")), carried[2].Substring(carried[2].IndexOf("player")));
+
+        string turning = Play.Run(Play.NewData(), "wait 3\ndown 960 540\ndrag 975 432\nwait 0.2\nup 975 432\nwait 3\n" + shows, "--scene", "Level_2");
+        string[] turned = turning.Split("scene Level_2");
+        Assert.Contains(", -2.3", turned[1]);
+        Assert.NotEqual(turned[1].Substring(turned[1].IndexOf("player")), turned[2].Substring(turned[2].IndexOf("player")));
 
         string portal = Play.Run(Play.NewData(), "wait 3\ndown 960 540\ndrag 1100 400\nwait 0.2\nup 1100 400\nwait 2.5\nshow\n", "--scene", "Level_2");
         Assert.Contains("[sound] portal", portal);
@@ -144,13 +151,15 @@ public class LevelJobTests
     [Fact]
     public void Tutorial_PausesWithoutReviveAndEndsWithTheControlPanel()
     {
-        string output = Play.Run(Play.NewData(), "wait 3\nkey escape\nwait 1\nshow\nclick II\nwait 2\nshow\nclick continue\nwait 1\n"
-            + Play.Level1 + "show\nclick next\nwait 2\nshow\n", "--scene", "Level_Tutorial");
+        string data = Play.NewData();
+        string output = Play.Run(data, "wait 3\nkey escape\nwait 1\nshow\nclick II\nwait 2\nshow\nclick continue\nwait 1\n"
+            + Play.Level1 + "show\nclick half tilt\nclick next\nwait 2\nshow\n", "--scene", "Level_Tutorial");
         string[] screens = output.Split("scene ");
         Assert.DoesNotContain("[Continue]", screens[1]);
         Assert.Contains("[Continue]\n[Restart]\n[Main menu]\n", screens[2]);
         Assert.Contains("[Next]\n[Restart]\n[Main menu]\n", screens[3]);
-        Assert.Contains("Choose how to control", screens[3]);
+        Assert.Contains("Choose how to control\n[Full tilt]\n[Half tilt]\n[Tilt off]", screens[3]);
+        Assert.Contains("\"ControlSettings\":1", File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")));
         Assert.Contains("[google] achievement unlocked: ACHIEVEMENT_ID_PLACEHOLDER", output);
         Assert.StartsWith("Level_1", screens[4]);
     }
