@@ -15,7 +15,6 @@ public static class Pointer
     class Finger
     {
         public Vector2 Position;
-        public Vector2 PressPosition;
         public GameObject Press;
         public GameObject Drag;
         public bool Dragging;
@@ -26,7 +25,7 @@ public static class Pointer
 
     public static void Down(Vector2 p)
     {
-        var f = new Finger { Position = p, PressPosition = p };
+        var f = new Finger { Position = p };
         Fingers.Add(f);
         Input.SetPointersDown(Fingers.Count);
         GameObject hit = HitAt(p);
@@ -259,7 +258,7 @@ public static class Pointer
 
     static PointerEventData Event(Finger f, Vector2 delta)
     {
-        return new PointerEventData(null) { position = f.Position, delta = delta, pressPosition = f.PressPosition };
+        return new PointerEventData(null) { position = f.Position, delta = delta };
     }
 
     static Vector2 Size(RectTransform rt)

@@ -5,25 +5,17 @@ using StandIns;
 
 public static class AGSClient
 {
-    private static bool ready;
-
     public static event Action ServiceReadyEvent;
 
     public static void Init()
     {
         Later.Call(() =>
         {
-            ready = true;
             Console.WriteLine("[amazon] signed in");
             if (ServiceReadyEvent != null)
             {
                 ServiceReadyEvent();
             }
         });
-    }
-
-    public static bool IsServiceReady()
-    {
-        return ready;
     }
 }

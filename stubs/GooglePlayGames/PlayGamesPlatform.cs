@@ -10,7 +10,6 @@ namespace GooglePlayGames
     public class PlayGamesPlatform
     {
         private static PlayGamesPlatform instance;
-        private bool authenticated;
         private readonly SavedGameClient savedGame = new SavedGameClient();
 
         public static PlayGamesPlatform Instance
@@ -42,18 +41,12 @@ namespace GooglePlayGames
         {
             Later.Call(() =>
             {
-                authenticated = true;
                 Console.WriteLine("[google] signed in");
                 if (callback != null)
                 {
                     callback(true);
                 }
             });
-        }
-
-        public bool IsAuthenticated()
-        {
-            return authenticated;
         }
 
         public void ShowAchievementsUI()

@@ -74,7 +74,6 @@ namespace UnityEngine
             Time.frameCount++;
             Time.unscaledDeltaTime = FrameTime;
             Time.realtimeSinceStartup += FrameTime;
-            Time.unscaledTime += FrameTime;
             Time.frameDeltaTime = FrameTime * Time.timeScale;
             Time.time += Time.frameDeltaTime;
             Time.inFixedStep = false;
@@ -93,7 +92,6 @@ namespace UnityEngine
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f && Time.timeScale > 0f)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Time.inFixedStep = true;
                 Broadcast("FixedUpdate");
                 Physics2D.Simulate(Time.fixedDeltaTime);
@@ -564,8 +562,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float fixedTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
     }
@@ -668,10 +664,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; }
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
 
         public static void Quit()
         {
@@ -701,11 +693,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Write("[log] ", message, LogType.Log, string.Empty);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Write("[warning] ", message, LogType.Warning, string.Empty);
         }
 
         public static void LogError(object message)
@@ -789,11 +776,6 @@ namespace UnityEngine.SceneManagement
     {
         public int buildIndex { get; internal set; }
         public string name { get; internal set; }
-
-        public bool IsValid()
-        {
-            return buildIndex >= 0;
-        }
     }
 
     public static class SceneManager
