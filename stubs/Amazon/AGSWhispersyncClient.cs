@@ -2,9 +2,7 @@
 // data); see README. The data under key K is the file amazon_K.dat under
 // Application.persistentDataPath, so it outlives save.dat; answers come on a later frame.
 using System;
-using System.IO;
 using StandIns;
-using UnityEngine;
 
 public static class AGSWhispersyncClient
 {
@@ -13,13 +11,7 @@ public static class AGSWhispersyncClient
     /// </summary>
     public static void ReadData(string key, Action<byte[]> callback)
     {
-        string path = PathOf(key);
-        byte[] data = File.Exists(path) ? File.ReadAllBytes(path) : null;
-        Later.Call(() =>
-        {
-            Console.WriteLine("[amazon] cloud read: " + key + (data == null ? " (none)" : " (" + data.Length + " bytes)"));
-            callback(data);
-        });
+        CloudFile.Read("amazon", key, callback);
     }
 
     /// <summary>
@@ -27,12 +19,6 @@ public static class AGSWhispersyncClient
     /// </summary>
     public static void WriteData(string key, byte[] data)
     {
-        File.WriteAllBytes(PathOf(key), data);
-        Later.Call(() => Console.WriteLine("[amazon] cloud written: " + key + " (" + data.Length + " bytes)"));
-    }
-
-    private static string PathOf(string key)
-    {
-        return Path.Combine(Application.persistentDataPath, "amazon_" + key + ".dat");
+        CloudFile.Write("amazon", key, data, null);
     }
 }

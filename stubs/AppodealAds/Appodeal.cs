@@ -6,7 +6,7 @@
 using System;
 using System.Collections;
 using AppodealAds.Unity.Common;
-using UnityEngine;
+using StandIns;
 
 namespace AppodealAds.Unity.Api
 {
@@ -22,23 +22,16 @@ namespace AppodealAds.Unity.Api
         private static IRewardedVideoAdListener listener;
         private static bool loaded;
         private static bool loading;
-        private static Runner runner;
 
         public static void initialize(string appKey, int adTypes)
         {
             Console.WriteLine("[ads] initialize");
-            if (runner == null)
-            {
-                // No runner (first call, or the engine was started again): nothing is loaded.
-                loaded = false;
-                loading = false;
-            }
             if ((adTypes & REWARDED_VIDEO) == 0 || loaded || loading)
             {
                 return;
             }
             loading = true;
-            Run(Load());
+            Later.Run(Load());
         }
 
         public static void setRewardedVideoCallbacks(IRewardedVideoAdListener rewardedVideoListener)
@@ -48,7 +41,7 @@ namespace AppodealAds.Unity.Api
 
         public static bool isLoaded(int adTypes)
         {
-            return (adTypes & REWARDED_VIDEO) != 0 && loaded && runner != null;
+            return (adTypes & REWARDED_VIDEO) != 0 && loaded;
         }
 
         public static void show(int adTypes)
@@ -59,7 +52,7 @@ namespace AppodealAds.Unity.Api
                 return;
             }
             loaded = false;
-            Run(Play());
+            Later.Run(Play());
         }
 
         private static IEnumerator Load()
@@ -103,25 +96,6 @@ namespace AppodealAds.Unity.Api
             {
                 listener.onRewardedVideoClosed(true);
             }
-        }
-
-        /// <summary>
-        /// Runs the coroutine on a hidden object kept across loads; yielding null runs even while
-        /// Time.timeScale is 0.
-        /// </summary>
-        private static void Run(IEnumerator routine)
-        {
-            if (runner == null)
-            {
-                GameObject go = new GameObject("[ads stand-in]");
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                runner = go.AddComponent<Runner>();
-            }
-            runner.StartCoroutine(routine);
-        }
-
-        private class Runner : MonoBehaviour
-        {
         }
     }
 }

@@ -2,9 +2,7 @@
 // see README. A saved game named N is the file google_N.dat under Application.persistentDataPath,
 // so it outlives save.dat; answers come on a later frame, as over a network.
 using System;
-using System.IO;
 using StandIns;
-using UnityEngine;
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
@@ -20,13 +18,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
         /// </summary>
         public void ReadBinaryData(string name, Action<SavedGameRequestStatus, byte[]> callback)
         {
-            string path = PathOf(name);
-            byte[] data = File.Exists(path) ? File.ReadAllBytes(path) : null;
-            Later.Call(() =>
-            {
-                Console.WriteLine("[google] cloud read: " + name + (data == null ? " (none)" : " (" + data.Length + " bytes)"));
-                callback(SavedGameRequestStatus.Success, data);
-            });
+            CloudFile.Read("google", name, data => callback(SavedGameRequestStatus.Success, data));
         }
 
         /// <summary>
@@ -34,20 +26,13 @@ namespace GooglePlayGames.BasicApi.SavedGame
         /// </summary>
         public void WriteBinaryData(string name, byte[] data, Action<SavedGameRequestStatus> callback)
         {
-            File.WriteAllBytes(PathOf(name), data);
-            Later.Call(() =>
+            CloudFile.Write("google", name, data, () =>
             {
-                Console.WriteLine("[google] cloud written: " + name + " (" + data.Length + " bytes)");
                 if (callback != null)
                 {
                     callback(SavedGameRequestStatus.Success);
                 }
             });
-        }
-
-        private static string PathOf(string name)
-        {
-            return Path.Combine(Application.persistentDataPath, "google_" + name + ".dat");
         }
     }
 }
