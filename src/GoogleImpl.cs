@@ -5,7 +5,7 @@ using GooglePlayGames.BasicApi.SavedGame;
 /// <summary>
 /// Impl over Google Play Games services; the cloud copy is the saved game "cloud".
 /// </summary>
-public class GooglePlayGamesImpl : Impl
+public class GoogleImpl : Impl
 {
     private const string SavedGameName = "cloud";
 

@@ -13,10 +13,6 @@ public class PurchaseManager : Singleton<PurchaseManager>, IStoreListener
 
     protected override void AwakeSingleton()
     {
-        if (IsInitialized())
-        {
-            return;
-        }
         ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
         builder.AddProduct(RemoveAdsProductId, ProductType.NonConsumable);
         UnityPurchasing.Initialize(this, builder);

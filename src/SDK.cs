@@ -13,7 +13,7 @@ public static class SDK
 
     private static Impl Current
     {
-        get { return impl ?? (impl = new GooglePlayGamesImpl()); }
+        get { return impl ?? (impl = new GoogleImpl()); }
     }
 
     public static void InitSDK(SdkTypes type, Action<bool> callBack)
@@ -24,7 +24,7 @@ public static class SDK
         }
         else
         {
-            impl = new GooglePlayGamesImpl();
+            impl = new GoogleImpl();
         }
         impl.InitSDK(callBack);
     }
