@@ -43,6 +43,8 @@ public class ButtonsInMainMenu : Window
         {
             button.onClick.RemoveAllListeners();
         }
+        Achievements.onClick.RemoveAllListeners();
+        LeaderBoard.onClick.RemoveAllListeners();
 
         // The levels window is activated here so its own Init coroutine can run before it is
         // opened.

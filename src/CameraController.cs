@@ -62,8 +62,9 @@ public class CameraController : Singleton<CameraController> {
                 transform.localRotation = Quaternion.identity;
             }
         }
-        // UI elements get the inverse angle so they stay upright on screen while the camera tilts.
-        Quaternion rotationForUI = Quaternion.AngleAxis(-Singleton<InputController>.Instance.AngleValue - offsetAngle, Vector3.forward);
+        // UI elements get the camera's inverse rotation so they stay upright on screen while the
+        // camera tilts, and level while it is kept level.
+        Quaternion rotationForUI = Quaternion.Inverse(transform.localRotation);
         for(int i = 0; i < UIRotationsWithCamera.Length; i++) {
             UIRotationsWithCamera[i].transform.localRotation = rotationForUI;
         }

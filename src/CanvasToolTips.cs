@@ -82,7 +82,7 @@ public class CanvasToolTips : Singleton<CanvasToolTips>
         {
             timer               = Mathf.MoveTowards(timer, fadeTime, Time.deltaTime);
             // Alpha falls linearly, for example to 0.5 at half of fadeTime.
-            newColor.a          = timer == 0 ? 0 : 1F - (timer / fadeTime);
+            newColor.a          = timer == 0 ? 1F : 1F - (timer / fadeTime);
             Vector2 newPos	= new Vector2(EasingFunctions.FunctionABS(EasingFunctions.Easing.BackEaseIn,timer,0F,200F, fadeTime),0F);
 
             text.color                      = newColor;

@@ -85,7 +85,7 @@ public class EndLevelUI : MonoBehaviour
 
         if (score == B.GameSettings.MaxScore)
         {
-            SDK.UnlockAchievement("ACHIEVEMENT_ID_MAX_SCORE"); // MAX POINT
+            SDK.UnlockAchievement(GPGS.achievement_maximum_score_for_one_level); // MAX POINT
         }
 
         StartCoroutine(StartStatAnimation());
@@ -107,7 +107,7 @@ public class EndLevelUI : MonoBehaviour
         // Level 1 finished with all three stars in exactly one jump.
         if (currentLevelIndex == 1 && starCount == 3 && jumpCount == 1)
         {
-            SDK.UnlockAchievement("ACHIEVEMENT_ID_FIRST_LEVEL_PERFECT");
+            SDK.UnlockAchievement(GPGS.achievement_1_level_on_3_star_for_1_jump);
         }
     }
 

@@ -144,7 +144,7 @@ public class InGameMenu : MonoBehaviour
                 TypeControllForTutorial.SetActive(true);
             }
             // Tutorial completion returns early, so the results panel is never filled in for it.
-            SDK.UnlockAchievement("ACHIEVEMENT_ID_PLACEHOLDER");
+            SDK.UnlockAchievement(GPGS.achievement_tutorial_completed);
             return;
         }
         buttons[0].gameObject.SetActive(true);

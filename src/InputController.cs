@@ -343,6 +343,7 @@ public class InputController : Singleton<InputController>, IDragHandler, IPointe
             UpdateTrajectory(eventData);
             yield return null;
         }
+        StartPosChanged = null;
     }
 
     public void OnDrag(PointerEventData eventData)

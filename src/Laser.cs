@@ -88,10 +88,9 @@ public class Laser : MonoBehaviour
     /// </summary>
     private Vector3 GetRayCastPoint()
     {
-        // The ray length is Distance, but the direction vector is not normalized.
         RaycastHit2D hit = Physics2D.Raycast(RaycastStartPoint.position, RaycastDirectionPoint.position - RaycastStartPoint.position, Distance, RayCastMask);
 
-        var dir = RaycastDirectionPoint.position - RaycastStartPoint.position;
+        var dir = (RaycastDirectionPoint.position - RaycastStartPoint.position).normalized;
 
         if (hit.collider != null)
         {
@@ -109,9 +108,8 @@ public class Laser : MonoBehaviour
         else
         {
             var endPointDistance = Distance * DistanceMultiplier;
-            // With no hit, the end lies Distance times DistanceMultiplier times the unnormalized
-            // direction from the start; e.g. direction length 2, Distance 20, multiplier 1 puts it
-            // 40 units out.
+            // With no hit, the end lies Distance times DistanceMultiplier from the start along the
+            // direction; e.g. Distance 20, multiplier 1 puts it 20 units out, where the ray ends.
             return RaycastStartPoint.position + dir * endPointDistance;
         }
     }

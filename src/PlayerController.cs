@@ -332,6 +332,10 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void Dead()
     {
+        if (IsDead)
+        {
+            return;
+        }
         IsDead = true;
         SoundController.Instance.PlayDeadSound();
         // Rest positions are recorded before unparenting, because after SetParent(null)

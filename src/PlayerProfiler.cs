@@ -138,12 +138,12 @@ public class PlayerProfiler
             newSave.timeInGame = localSave.timeInGame > cloudSave.timeInGame ? localSave.timeInGame : cloudSave.timeInGame;
             Save = newSave;
             PlayerProfiler.SaveToFile(false, false);
+            UpdateTotalScore();
 
             var buttonsInMainMenu = GameObject.FindObjectOfType<ButtonsInMainMenu>();
 
             if (buttonsInMainMenu != null)
             {
-                UpdateTotalScore();
                 buttonsInMainMenu.Init(true);
             }
         }
@@ -164,7 +164,7 @@ public class PlayerProfiler
     static bool inited = false;
 
     // создает новое сохранение
-    private static void CreateNewSave()
+    private static void CreateNewSave(bool saveToFile = true)
     {
         var save = Save != null ? Save : new SaveClass();
         int startIndex = Save.levels.Count == 0 ? 1 : Save.levels.Count + 1;
@@ -178,7 +178,10 @@ public class PlayerProfiler
         }
         
         Save = save;
-        SaveToFile(false, false);
+        if (saveToFile)
+        {
+            SaveToFile(false, false);
+        }
     }
 
     private static bool needSave = false;
@@ -206,6 +209,7 @@ public class PlayerProfiler
     public static void LoadFromFile()
     {
         System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+        bool unreadable = false;
         using (System.IO.FileStream file = new System.IO.FileStream(SavePath, System.IO.FileMode.OpenOrCreate))
         {
             try
@@ -213,13 +217,20 @@ public class PlayerProfiler
                 SaveClass loadSave = (SaveClass)bf.Deserialize(file);
                 Save = loadSave;
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 Save = new SaveClass();                
+                // An empty file is a first start; a save that holds data but can't be read is
+                // reported and not written over by the new one, so the failure erases nothing.
+                unreadable = file.Length > 0;
+                if (unreadable)
+                {
+                    Debug.LogError("PlayerProfiler: save.dat could not be read: " + e.Message);
+                }
             }
 
         }
-        CreateNewSave();
+        CreateNewSave(!unreadable);
         timer = Save.timeInGame;
     }
 
@@ -328,25 +339,25 @@ public class PlayerProfiler
         switch (cuurentIndex)
         {
             case 1:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_BEGINS");
+                SDK.UnlockAchievement(GPGS.achievement_1_level_is_completed);
                 break;
             case 20:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_PATHFINDER");
+                SDK.UnlockAchievement(GPGS.achievement_20_level_is_completed);
                 break;
             case 50:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_ADVANCED");
+                SDK.UnlockAchievement(GPGS.achievement_50_level_is_completed);
                 break;
             case 75:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_SHINING");
+                SDK.UnlockAchievement(GPGS.achievement_75_level_is_completed);
                 break;
             case 100:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_CLEVER");
+                SDK.UnlockAchievement(GPGS.achievement_100_level_is_completed);
                 break;
             case 125:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_FAST");
+                SDK.UnlockAchievement(GPGS.achievement_125_level_is_completed);
                 break;
             case 150:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_CLOSE");
+                SDK.UnlockAchievement(GPGS.achievement_150_level_is_completed);
                 break;
         }
     }
@@ -355,22 +366,22 @@ public class PlayerProfiler
         switch (Save.levels.Count(l => l.starCount == 3))
         {
             case 20:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_STAR");
+                SDK.UnlockAchievement(GPGS.achievement_20_levels_on_3_stars);
                 break;
             case 50:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_BRIGHT_STAR");
+                SDK.UnlockAchievement(GPGS.achievement_50_levels_on_3_stars);
                 break;
             case 75:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_BRIGHTEST_STAR");
+                SDK.UnlockAchievement(GPGS.achievement_75_levels_on_3_stars);
                 break;
             case 100:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_MOST_LUMINOUS_STAR");
+                SDK.UnlockAchievement(GPGS.achievement_100_levels_on_3_stars);
                 break;
             case 125:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_OCCULTANT_STAR");
+                SDK.UnlockAchievement(GPGS.achievement_125_levels_on_3_stars);
                 break;
             case 150:
-                SDK.UnlockAchievement("YOUR_ACHIEVEMENT_ID_STAR_OF_HOPE");
+                SDK.UnlockAchievement(GPGS.achievement_150_levels_on_3_stars);
                 break;
         }
     }

@@ -65,7 +65,7 @@ public class Portal : MonoBehaviour
         player.gameObject.SetActive(false);
 
         StartCoroutine(TeleportedDellay(player, (Vector3)playerVelocity, (Vector3)positionCollided));
-        if (FadeCoroutine != null) StopCoroutine(FadeCoroutine); StartCoroutine(FadeLine(AlphaFlash, FadeAlphaSpeed, true));
+        if (FadeCoroutine != null) StopCoroutine(FadeCoroutine); FadeCoroutine = StartCoroutine(FadeLine(AlphaFlash, FadeAlphaSpeed, true));
 
     }
 
@@ -78,7 +78,7 @@ public class Portal : MonoBehaviour
     public void FinTeleport(PlayerController player, Vector2 playerVelocity, Vector2 positionCollided)
     {
         if (FadeCoroutine != null) StopCoroutine(FadeCoroutine); 
-        StartCoroutine(FadeLine(AlphaFlash, FadeAlphaSpeed, true));
+        FadeCoroutine = StartCoroutine(FadeLine(AlphaFlash, FadeAlphaSpeed, true));
 
         CanTeleport = false;
 

@@ -120,6 +120,8 @@ public class Switch : ISwith
 
     public override void ToggleSwitch(bool isOn)
     {
+        if (SwitchCor != null)
+            StopCoroutine(SwitchCor);
         SwitchCor = StartCoroutine(SwitchHandle(isOn, true, false));
     }
 }

@@ -54,6 +54,11 @@ public class UpdateTransform : MonoBehaviour
 
     private void Awake()
     {
+        // eulerAngles reads back between 0 and 360, so a rotation target is taken into that range.
+        if (updateType == UpdateType.rotation)
+        {
+            targetVector3 = new Vector3(Mathf.Repeat(targetVector3.x, 360f), Mathf.Repeat(targetVector3.y, 360f), Mathf.Repeat(targetVector3.z, 360f));
+        }
         startValue = CurrentValue;
         targetValue = targetVector3;
     }

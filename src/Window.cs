@@ -48,6 +48,9 @@ public class Window : MonoBehaviour
 
     private bool inAnimation;
 
+    // Counts the Shows, so a Hide still running when the window is shown again stops there.
+    private int showCount;
+
     private RectTransform thisRectTransform;
     public bool InAnimation => inAnimation;
     private RectTransform ThisRectTransform
@@ -72,6 +75,7 @@ public class Window : MonoBehaviour
     public virtual IEnumerator Show()
     {
         inAnimation = true;
+        showCount++;
 
         if(SetActiveEnable)
             gameObject.SetActive(true);
@@ -100,10 +104,11 @@ public class Window : MonoBehaviour
     public virtual IEnumerator Hide()
     {
         inAnimation = true;
+        int shows = showCount;
 
         float timer = 0f;
 
-        while (timer < timeAnimation)
+        while (timer < timeAnimation && shows == showCount)
         {
             timer = Mathf.MoveTowards(timer, timeAnimation, Time.unscaledDeltaTime);
 
@@ -113,6 +118,10 @@ public class Window : MonoBehaviour
 
             yield return null;
         }
+
+        // A Show started meanwhile owns the window now.
+        if (shows != showCount)
+            yield break;
 
         // Deactivating is the last step, after the slide has finished.
         if (SetActiveEnable)

@@ -40,7 +40,7 @@ public class LevelJobTests
         Assert.Contains("Best score\n0\nNew record!", screens[1]);
         Assert.Equal(3, Play.Count(screens[0], "[sound] star"));
         Assert.Contains("[google] score reported", output);
-        Assert.Contains("[google] achievement unlocked: YOUR_ACHIEVEMENT_ID_BEGINS", output);
+        Assert.Contains("[google] achievement unlocked: ACHIEVEMENT_ID_1_LEVEL_IS_COMPLETED", output);
         Assert.StartsWith("Level_2", screens[2]);
         Assert.StartsWith("Main", screens[3]);
         PlayerProfiler.SaveClass save = Play.Save(data);
@@ -160,7 +160,7 @@ public class LevelJobTests
         Assert.Contains("[Next]\n[Restart]\n[Main menu]\n", screens[3]);
         Assert.Contains("Choose how to control\n[Full tilt]\n[Half tilt]\n[Tilt off]", screens[3]);
         Assert.Contains("\"ControlSettings\":1", File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")));
-        Assert.Contains("[google] achievement unlocked: ACHIEVEMENT_ID_PLACEHOLDER", output);
+        Assert.Contains("[google] achievement unlocked: ACHIEVEMENT_ID_TUTORIAL_COMPLETED", output);
         Assert.StartsWith("Level_1", screens[4]);
     }
 

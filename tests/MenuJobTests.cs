@@ -36,6 +36,10 @@ public class MenuJobTests
         Assert.Contains("[ ] Sound", screens[3]);
         Assert.DoesNotContain("[ ] Sound", screens[4]);
         Assert.Contains("[Play]", screens[4]);
+
+        // Settings again while it is still sliding out: it stays shown.
+        string again = Play.Run(Play.NewData(), "wait 2\nclick settings\nwait 1.5\nclick back\nwait 0.3\nclick settings\nwait 2\nshow\n");
+        Assert.Contains("[ ] Sound", Play.LastScreen(again));
     }
 
     [Fact]

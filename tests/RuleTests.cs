@@ -233,7 +233,14 @@ public class RuleTests : IDisposable
         }
 
         // Three stars: max/2 * 3 is clamped to max; a new record; the next level unlocks and is saved.
+        // The top score and three stars on level 1 in one jump unlock their achievements.
+        TextWriter console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
         var a = Finish(1, max / 2f, 2, 1);
+        Console.SetOut(console);
+        Assert.Contains("achievement unlocked: " + GPGS.achievement_maximum_score_for_one_level + "\n", printed.ToString());
+        Assert.Contains("achievement unlocked: " + GPGS.achievement_1_level_on_3_star_for_1_jump + "\n", printed.ToString());
         Assert.True(a.platforms.GetBool("IsEnabled") && a.jumps.GetBool("IsEnabled"));
         Assert.Equal(max.ToString(), a.score.text);
         Assert.True(a.record.activeSelf);
