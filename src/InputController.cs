@@ -288,8 +288,8 @@ public class InputController : Singleton<InputController>, IDragHandler, IPointe
             angleX = Mathf.LerpAngle(angleX, Input.acceleration.x, Time.deltaTime * angleLerpMultiplier);
         }
     }
-    Vector2 startPos = (Vector2)Vector3.zero;
-    Vector2 startPosTarget = (Vector2)Vector3.zero;
+    Vector2 startPos = Vector2.zero;
+    Vector2 startPosTarget = Vector2.zero;
 
 
     Coroutine StartPosChanged;
@@ -362,7 +362,7 @@ public class InputController : Singleton<InputController>, IDragHandler, IPointe
             {
                 // Mirrors the finger around the start point, so the origin moves away from the
                 // edge the finger has reached.
-                startPosTarget = (startPos - (Vector2)eventData.position) + startPos;
+                startPosTarget = (startPos - eventData.position) + startPos;
                 if (StartPosChanged == null)
                 {
                     StartPosChanged = StartCoroutine(ChanageStartPos(eventData));

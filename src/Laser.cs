@@ -103,7 +103,7 @@ public class Laser : MonoBehaviour
                 }
             }
 
-            return (Vector3)hit.point;
+            return hit.point;
         }
         else
         {

@@ -344,7 +344,7 @@ public class PlayerController : MonoBehaviour
         for (int i = 0; i < Shards.Length; i++)
         {
             ShardsDefPositions.Add(Shards[i].localPosition);
-            Vector2 dir = (Vector2)Shards[i].localPosition;
+            Vector2 dir = Shards[i].localPosition;
             Shards[i].SetParent(null);
             Shards[i].gameObject.SetActive(true);
             Shards[i].GetComponent<Rigidbody2D>().velocity = PlayerRigidBody.velocity + dir * 10f;

@@ -64,7 +64,7 @@ public class Portal : MonoBehaviour
         player.transform.position = playerPosition;
         player.gameObject.SetActive(false);
 
-        StartCoroutine(TeleportedDellay(player, (Vector3)playerVelocity, (Vector3)positionCollided));
+        StartCoroutine(TeleportedDellay(player, playerVelocity, positionCollided));
         if (FadeCoroutine != null) StopCoroutine(FadeCoroutine); FadeCoroutine = StartCoroutine(FadeLine(AlphaFlash, FadeAlphaSpeed, true));
 
     }
