@@ -99,7 +99,7 @@ public class InputController : Singleton<InputController>, IDragHandler, IPointe
                 if (player == null)
                 {
                     Debug.LogError("Player not found");
-                    return default(GameObject);
+                    return null;
                 }
             }
             return player;
@@ -130,7 +130,7 @@ public class InputController : Singleton<InputController>, IDragHandler, IPointe
                 if (playerController == null)
                 {
                     Debug.LogError("PlayerController not found");
-                    return default(PlayerController);
+                    return null;
                 }
             }
             return playerController;

@@ -172,7 +172,7 @@ public class PlayerProfiler
         {
             var level = new SaveClass.SaveLevel();
             level.index = i;
-            level.isUnlocked = i == 1 ? true : false;
+            level.isUnlocked = i == 1;
             level.starCount = 0;
             save.levels.Add(level);
         }
@@ -236,7 +236,7 @@ public class PlayerProfiler
 
     public static bool FirstStart {
         get {
-            return PlayerPrefs.GetInt("NotFirstStart") > 0 ? false : true;
+            return PlayerPrefs.GetInt("NotFirstStart") <= 0;
         }
         set {
             PlayerPrefs.SetInt("NotFirstStart", value ? 0 : 1);
@@ -425,11 +425,11 @@ public class PlayerProfiler
         }
     }
     public static bool MuteSound {
-        get { return PlayerPrefs.GetInt("MuteSound", 0) == 0 ? false : true; }
+        get { return PlayerPrefs.GetInt("MuteSound", 0) != 0; }
         set { PlayerPrefs.SetInt("MuteSound", value ? 1 : 0); }
     }
     public static bool MuteMusic {
-        get { return PlayerPrefs.GetInt("MuteMusic", 0) == 0 ? false : true; }
+        get { return PlayerPrefs.GetInt("MuteMusic", 0) != 0; }
         set { PlayerPrefs.SetInt("MuteMusic", value ? 1 : 0); }
     }
 }
