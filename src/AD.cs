@@ -16,8 +16,7 @@ public class AD : MonoBehaviour, IRewardedVideoAdListener {
 
     public static void InitAD() {
           Instance = new AD();
-          string key = appKey;
-          Appodeal.initialize(key, Appodeal.REWARDED_VIDEO);
+          Appodeal.initialize(appKey, Appodeal.REWARDED_VIDEO);
           Appodeal.setRewardedVideoCallbacks(Instance);
      }
 

@@ -50,8 +50,7 @@ public class EndLevelUI : MonoBehaviour
         // meant to run once per instance.
         starCount++;
 
-        int levelIndex = SceneController.CurrentLevelIndex;
-        levelValue.text = string.Format("{0}", levelIndex);
+        levelValue.text = string.Format("{0}", SceneController.CurrentLevelIndex);
 
         platformsCountValue.text = string.Format("{0} / {1}", currentPlatformCount, platformCount);
 
@@ -132,7 +131,6 @@ public class EndLevelUI : MonoBehaviour
         float timer = 0f;
 
         float targetTime = timeBetweenStarAnimation * 3f;
-        string ScoreStr = ScoreValue.text;
         // Runs until the full duration has passed even if the count reaches the score early, so
         // the record badge and rating prompt appear after the stars.
         while (currentScore < score || timer <= targetTime)

@@ -59,9 +59,7 @@ public class Log : Singleton<Log>
     {
         if (type == LogType.Error || type == LogType.Exception)
         {
-            string msg = message;
-            msg += "\n" + stackTrace;
-            e(msg);
+            e(message + "\n" + stackTrace);
         }
     }
 

@@ -214,8 +214,7 @@ public class PlayerProfiler
         {
             try
             {
-                SaveClass loadSave = (SaveClass)bf.Deserialize(file);
-                Save = loadSave;
+                Save = (SaveClass)bf.Deserialize(file);
             }
             catch (Exception e)
             {
