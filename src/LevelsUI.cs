@@ -41,7 +41,7 @@ public class LevelsUI : Window
     private void SetCameraX()
     {
         LastLevelPos = levelsList.Last().GlobalPosition;
-        LastLevelPos.transform.SetParent(null); ;
+        LastLevelPos.transform.SetParent(null);
 
         LastUnlockedLevelPos.transform.SetParent(null);
 

@@ -65,7 +65,8 @@ public class Portal : MonoBehaviour
         player.gameObject.SetActive(false);
 
         StartCoroutine(TeleportedDellay(player, playerVelocity, positionCollided));
-        if (FadeCoroutine != null) StopCoroutine(FadeCoroutine); FadeCoroutine = StartCoroutine(FadeLine(AlphaFlash, FadeAlphaSpeed, true));
+        if (FadeCoroutine != null) StopCoroutine(FadeCoroutine);
+        FadeCoroutine = StartCoroutine(FadeLine(AlphaFlash, FadeAlphaSpeed, true));
 
     }
 

@@ -14,7 +14,7 @@ public class WindowObj : Window
     {
         return base.Show();
     }
-};
+}
 
 
 /// <summary>
