@@ -4,7 +4,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// Job 13 with the purchase paid: only a test's own call can mark it, so the host runs in this process.
+/// The remove-ads purchase, paid: only a test's own call can mark it, so the host runs in this process.
 /// </summary>
 [Collection("in-process")]
 public class RemoveAdsPaidTests
